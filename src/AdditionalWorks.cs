@@ -79,12 +79,12 @@ public class AdditionalWorks : MonoBehaviour
         GameObject newpre = Instantiate(TrackPrefab);
         newpre.transform.parent = FirstTrack.transform;
 
-        // The new piece sits at the current piece's next socket and copies its tilt. The current
-        // piece is recorded before Ramp moves on, and Level carries over.
+        // The new piece sits at the current piece's next socket and copies its tilt. The new piece
+        // is recorded, and Level carries over.
         newpre.transform.position = Ramp.GetComponent<TrackSocketHolder>().getNextPostion();
         newpre.transform.rotation = Ramp.rotation;
 
-        FirstTrack.AllTracks.Add(Ramp.gameObject);
+        FirstTrack.AllTracks.Add(newpre);
         FirstTrack.TracksLenth++;
 
         Ramp = newpre.transform;
