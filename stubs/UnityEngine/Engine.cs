@@ -76,7 +76,7 @@ public static class Engine
     // OnTriggerEnter on a trigger box's scripts when another collider's object comes inside it.
     static void CheckTriggers()
     {
-        List<Collider> colliders = GameObject.all.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<Collider>().ToList();
+        List<Collider> colliders = GameObject.ActiveComponents.OfType<Collider>().ToList();
         foreach (BoxCollider box in colliders.OfType<BoxCollider>().Where(c => c.isTrigger))
         {
             foreach (Collider other in colliders.Where(c => c.gameObject != box.gameObject))

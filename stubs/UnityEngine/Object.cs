@@ -78,7 +78,7 @@ public class Object
 
     public static T FindObjectOfType<T>() where T : Object
     {
-        return GameObject.all.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().FirstOrDefault();
+        return GameObject.ActiveComponents.OfType<T>().FirstOrDefault();
     }
 
     public static void DontDestroyOnLoad(Object target)
@@ -91,6 +91,7 @@ public class GameObject : Object
 {
     internal static List<GameObject> all = new();
     internal List<Component> components = new();
+    internal static IEnumerable<Component> ActiveComponents => all.Where(go => go.activeInHierarchy).SelectMany(go => go.components);
     internal bool active = true, keep;
     public Transform transform { get; }
     public GameObject gameObject => this;
