@@ -290,12 +290,15 @@ public class RampObjectiveHandler : MonoBehaviour
             Progress++;
             if (Progress >= AllObjectives[currentLevel].All.Length)
             {
-                // After the last objective, the built track leaves play, its countdown is cleared
-                // and the base pieces are dropped before the play ends.
+                // After the last objective, a Custom level's built track leaves play, its countdown
+                // is cleared and the base pieces are dropped before the play ends.
                 Debug.LogError("Ramp Complete");
-                CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().InGamePlay = false;
-                CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().Reset();
-                CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().RemoveBaseInTracks();
+                if (AllObjectives[currentLevel].type == ObjectiveType.Custom)
+                {
+                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().InGamePlay = false;
+                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().Reset();
+                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().RemoveBaseInTracks();
+                }
                 GamePlayHandler.Instance.EndThePlay();
             }
             else

@@ -162,6 +162,9 @@ public class JobTests
     [Fact]
     public void CrossingCheckpointsFadesToTheNextObjectiveThenEndsThePlay()
     {
+        // A story level ends its play without a built track.
+        Gameplay(Handler + "InitObjeiveMech 1", "click GamePlayHandler StartGame", "drive -100 0 35", "wait 2.5", "drive -130 0 35", "wait 0.1");
+        Assert.False(GamePlayHandler.Instance.Playing);
         FirstTrack track = Play();
         var handler = RampObjectiveHandler.instance;
         Objective[] all = handler.AllObjectives[10].All;
