@@ -14,7 +14,7 @@ public class AdditionalWorks : MonoBehaviour
     public Transform Ramp;
 
     public int MaxTrackLimit;
-    int Level;
+    int Tilt;
 
     public GameObject PlusBtn, MinusBtn, AttachBtn, DoneBtn;
 
@@ -24,10 +24,10 @@ public class AdditionalWorks : MonoBehaviour
     void Start()
     {
         // Forces mode 2, so the gameplay scene plays level 10.
-        UnityEngine.PlayerPrefs.SetInt("SelectedModeIndex", 2);
+        PlayerPrefs.SetInt("SelectedModeIndex", 2);
         MaxTrackLimit = 30;
         // The first piece counts as one track toward MaxTrackLimit.
-        FirstTrack.AllTracks.Add(this.FirstTrack.transform.gameObject);
+        FirstTrack.AllTracks.Add(FirstTrack.gameObject);
         FirstTrack.TracksLenth = 1;
 
     }
@@ -44,18 +44,18 @@ public class AdditionalWorks : MonoBehaviour
     }
     void RotateRamp()
     {
-        // Level runs from 0 to 12, giving a pitch from 0 to -180 degrees. For example, Level 4
+        // Tilt runs from 0 to 12, giving a pitch from 0 to -180 degrees. For example, Tilt 4
         // gives -60.
-        Ramp.transform.rotation = Quaternion.Euler(-(Level * 15), 0, 0);
+        Ramp.transform.rotation = Quaternion.Euler(-(Tilt * 15), 0, 0);
     }
     public void Plus()
     {
-        if (Level < 12)
+        if (Tilt < 12)
         {
-            Level++;
+            Tilt++;
             MinusBtn.SetActive(true);
         }
-        if (Level >= 12)
+        if (Tilt >= 12)
         {
             PlusBtn.SetActive(false);
         }
@@ -63,12 +63,12 @@ public class AdditionalWorks : MonoBehaviour
     }
     public void Minus()
     {
-        if (Level > 0)
+        if (Tilt > 0)
         {
-            Level--;
+            Tilt--;
             PlusBtn.SetActive(true);
         }
-        if (Level <= 0)
+        if (Tilt <= 0)
         {
             MinusBtn.SetActive(false);
         }
@@ -76,18 +76,18 @@ public class AdditionalWorks : MonoBehaviour
     }
     public void AttachAnOther()
     {
-        GameObject newpre = Instantiate(TrackPrefab);
-        newpre.transform.parent = FirstTrack.transform;
+        GameObject piece = Instantiate(TrackPrefab);
+        piece.transform.parent = FirstTrack.transform;
 
         // The new piece sits at the current piece's next socket and copies its tilt. The new piece
-        // is recorded, and Level carries over.
-        newpre.transform.position = Ramp.GetComponent<TrackSocketHolder>().getNextPostion();
-        newpre.transform.rotation = Ramp.rotation;
+        // is recorded, and Tilt carries over.
+        piece.transform.position = Ramp.GetComponent<TrackSocketHolder>().getNextPostion();
+        piece.transform.rotation = Ramp.rotation;
 
-        FirstTrack.AllTracks.Add(newpre);
+        FirstTrack.AllTracks.Add(piece);
         FirstTrack.TracksLenth++;
 
-        Ramp = newpre.transform;
+        Ramp = piece.transform;
 
         MinusBtn.SetActive(true);
         PlusBtn.SetActive(true);
