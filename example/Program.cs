@@ -120,8 +120,8 @@ public static class Program
         handler.toFade = fade.AddComponent<Image>();
         handler.toFade.color = new Color(0, 0, 0, 0);
         fade.SetActive(false);
-        handler.Newone = new[] { Make("NewTrackBtn"), Make("EditTrackBtn") };
-        handler.Newone.ToList().ForEach(button => button.SetActive(false));
+        handler.CustomBtns = new[] { Make("NewTrackBtn"), Make("EditTrackBtn") };
+        handler.CustomBtns.ToList().ForEach(button => button.SetActive(false));
         Make("GamePlayHandler").AddComponent<GamePlayHandler>();
         GameObject car = Make("Car", null, 50, 0, 0);
         car.AddComponent<RCC_CarControllerV3>();

@@ -30,7 +30,7 @@ public class RampObjectiveHandler : MonoBehaviour
     public int Progress, CheckPoints;
     bool fading, fadeIn, fadeOut;
 
-    public GameObject[] Newone;
+    public GameObject[] CustomBtns;
 
     private void Awake()
     {
@@ -88,13 +88,13 @@ public class RampObjectiveHandler : MonoBehaviour
         //enabling cusotm buttons in scene
         if (PlayerPrefs.GetInt("SelectedModeIndex") == 2 || PlayerPrefs.GetInt("SelectedModeIndex") == 3)
         {
-            Newone[0].SetActive(true);
-            Newone[1].SetActive(true);
+            CustomBtns[0].SetActive(true);
+            CustomBtns[1].SetActive(true);
         }
         else
         {
-            Newone[0].SetActive(false);
-            Newone[1].SetActive(false);
+            CustomBtns[0].SetActive(false);
+            CustomBtns[1].SetActive(false);
         }
 
         // Intro levels only enable their Intro component. Custom levels start play at once.
@@ -355,9 +355,9 @@ public class RampObjectiveHandler : MonoBehaviour
     {
         foreach (Level level in AllObjectives)
         {
-            foreach (Objective All in level.All)
+            foreach (Objective objective in level.All)
             {
-                foreach (AssociatedObject asoc in All.AsociatedObjects)
+                foreach (AssociatedObject asoc in objective.AsociatedObjects)
                 {
                     if (asoc.AObject)
                     {

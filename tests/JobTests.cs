@@ -151,7 +151,7 @@ public class JobTests
     {
         FirstTrack track = Play();
         var handler = RampObjectiveHandler.instance;
-        Assert.True(handler.Newone.All(button => button.activeSelf));
+        Assert.True(handler.CustomBtns.All(button => button.activeSelf));
         Assert.True(track.InGamePlay);
         Assert.Contains(handler.StartPoint.GetChild(1).gameObject, track.AllTracks);
         Assert.Equal(2, handler.CheckPoints);
