@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/jobs.md, then the rules they rest on, in the example's scenes.
-public class JobTests
+// A test of each thing the game does, then the rules they rest on, in the example's scenes.
+public class GameTests
 {
     const string Editor = "click AdditionalWorks ", Handler = "click RampObjectiveHandler ";
 
