@@ -46,7 +46,7 @@ public class AdditionalWorks : MonoBehaviour
     {
         // Tilt runs from 0 to 12, giving a pitch from 0 to -180 degrees. For example, Tilt 4
         // gives -60.
-        Ramp.transform.rotation = Quaternion.Euler(-(Tilt * 15), 0, 0);
+        Ramp.rotation = Quaternion.Euler(-(Tilt * 15), 0, 0);
     }
     public void Plus()
     {
@@ -91,7 +91,7 @@ public class AdditionalWorks : MonoBehaviour
 
         MinusBtn.SetActive(true);
         PlusBtn.SetActive(true);
-        OtherCamTarget.transform.position = Ramp.transform.position;
+        OtherCamTarget.transform.position = Ramp.position;
 
     }
     public void Done()
